@@ -1,0 +1,69 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Configuration.Install;
+using System.Diagnostics;
+using System.Security.Permissions;
+
+namespace EmailCaddieNotificationsInstaller
+{
+    [RunInstaller(true)]
+    public class Installer1 : System.Configuration.Install.Installer
+    {
+        private IContainer components;
+
+        public Installer1()
+        {
+            InitializeComponent();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            components = new Container();
+        }
+
+        [SecurityPermission(SecurityAction.Demand)]
+        public override void Uninstall(IDictionary savedState)
+        {
+            // The notification process is stopped before the base uninstall so its files are no
+            // longer in use during removal.
+            KillProcess();
+            base.Uninstall(savedState);
+        }
+
+        private void KillProcess()
+        {
+            try
+            {
+                // Only the first matching process is killed; if none runs, indexing throws and the
+                // empty catch lets uninstall continue.
+                Process[] proc = Process.GetProcessesByName("EmailCaddieNotifications");
+                if (proc != null)
+                {
+                    if (proc[0] != null)
+                    {
+                        proc[0].Kill();
+                        // Waits in one-second steps until the process has exited.
+                        while (!proc[0].HasExited)
+                        {
+                            proc[0].WaitForExit(1000);
+                        }
+                    }
+                }
+            }
+            catch (Exception)
+            {
+            }
+        }
+    }
+}
