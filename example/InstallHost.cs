@@ -22,8 +22,8 @@ class InstallHost
 			var installer = (Installer)Activator.CreateInstance(type);
 			installer.Context = new InstallContext();
 			// Mono's InstallContext(null, args) lowercases the values, so they are set as given.
-			foreach (string arg in args.Skip(1))
-				installer.Context.Parameters[arg.Remove(arg.IndexOf('='))] = arg.Substring(arg.IndexOf('=') + 1);
+			foreach (string[] pair in args.Skip(1).Select(arg => arg.Split(new[] { '=' }, 2)))
+				installer.Context.Parameters[pair[0]] = pair[1];
 			if (uninstall) {
 				installer.Uninstall(null);
 				continue;
