@@ -3,7 +3,6 @@ using System.Collections;
 using System.Configuration.Install;
 using System.Diagnostics;
 using System.IO;
-using System.Threading;
 using Xunit;
 
 public class InstallerTests
@@ -14,6 +13,13 @@ public class InstallerTests
 		Directory.CreateDirectory(dir);
 		File.WriteAllText(Path.Combine(dir, "EmailCaddieInstaller.InstallState"), "");
 		return dir;
+	}
+
+	static string CopySetup(string dir)
+	{
+		string setup = Path.Combine(dir, "emailcaddieSetup.msi");
+		File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "emailcaddieSetup.msi"), setup);
+		return setup;
 	}
 
 	static void Commit(string dir)
@@ -35,13 +41,19 @@ public class InstallerTests
 	public void CommitStartsSetupQuietlyAndDeletesInstallState()
 	{
 		string dir = NewFolder();
-		File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "emailcaddieSetup.msi"), Path.Combine(dir, "emailcaddieSetup.msi"));
+		CopySetup(dir);
 		Commit(dir);
-		string log = Path.Combine(dir, "emailcaddieSetup.msi.log");
-		for (int i = 0; i < 100 && !(File.Exists(log) && File.ReadAllText(log).EndsWith("\n")); i++)
-			Thread.Sleep(100);
-		Assert.Equal("/qn\n", File.ReadAllText(log));
+		Assert.Equal("/qn\n", File.ReadAllText(Path.Combine(dir, "emailcaddieSetup.msi.log")));
 		Assert.False(File.Exists(Path.Combine(dir, "EmailCaddieInstaller.InstallState")));
+	}
+
+	[Fact]
+	public void CommitReportsFailedSetup()
+	{
+		string dir = NewFolder();
+		File.WriteAllText(CopySetup(dir), "#!/bin/sh\nexit 1618\n");
+		// Without a display the message box throws.
+		Assert.ThrowsAny<Exception>(() => Commit(dir));
 	}
 
 	[Fact]

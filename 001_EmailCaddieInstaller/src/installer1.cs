@@ -38,7 +38,13 @@ namespace EmailCaddieInstaller
 				if(File.Exists(installerPath))
 				{
 					p = Process.Start(@installerPath, "/qn");
+					p.WaitForExit();
+					if(p.ExitCode != 0)
+					{
+						MessageBox.Show(installerPath + " exited with code " + p.ExitCode);
+					}
 				}
+				p.Dispose();
 			
 				try {
 					String localpath = String.Empty;

@@ -45,18 +45,18 @@ namespace EmailCaddieNotificationsInstaller
         {
             try
             {
-                // Only the first matching process is killed; if none runs, indexing throws and the
-                // empty catch lets uninstall continue.
+                // Each matching process is killed; the empty catch lets uninstall continue.
                 Process[] proc = Process.GetProcessesByName("EmailCaddieNotifications");
                 if (proc != null)
                 {
-                    if (proc[0] != null)
+                    for (int i = 0; i < proc.Length; i++)
+                    if (proc[i] != null)
                     {
-                        proc[0].Kill();
+                        proc[i].Kill();
                         // Waits in one-second steps until the process has exited.
-                        while (!proc[0].HasExited)
+                        while (!proc[i].HasExited)
                         {
-                            proc[0].WaitForExit(1000);
+                            proc[i].WaitForExit(1000);
                         }
                     }
                 }
