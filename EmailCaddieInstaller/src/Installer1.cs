@@ -47,8 +47,7 @@ namespace EmailCaddieInstaller
 				p.Dispose();
 			
 				try {
-					String localpath = String.Empty;
-					localpath = Context.Parameters["DIR"];
+					String localpath = Context.Parameters["DIR"];
 					// A DIR with no backslash makes Substring throw, which the inner catch
 					// reports.
 					localpath = localpath.Substring(0, localpath.LastIndexOf('\\'));					
