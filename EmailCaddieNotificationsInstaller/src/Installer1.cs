@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using System.Collections.Generic;
 using System.ComponentModel;
 using System.Configuration.Install;
 using System.Diagnostics;
@@ -9,7 +8,7 @@ using System.Security.Permissions;
 namespace EmailCaddieNotificationsInstaller
 {
     [RunInstaller(true)]
-    public class Installer1 : System.Configuration.Install.Installer
+    public class Installer1 : Installer
     {
         private IContainer components;
 
